@@ -18,7 +18,7 @@ public class levelMenuController : MonoBehaviour
     // Define level names in order to change the level on click and screen loading
     string[] levels = {"level 001", "level 002", "level 003", "level 004",  // These are the map names 
     "level 005", "level 006", "level 007", "level 008",
-	"level 009", "level 010", "level 011", "level 011",
+	"level 009", "level 010", "level 011",
     "level 012", "level 013", "level 014", "level 015",
     "level 016", "level 017", "level 018"};
 
@@ -138,7 +138,7 @@ public class levelMenuController : MonoBehaviour
     {
         Time.timeScale = 1f;
         Cursor.SetCursor(null, Vector2.zero, CursorMode.Auto);
-        GameManager.instance.currentLevel = "level010";
+        GameManager.instance.currentLevel = "level 010";
 		GameManager.instance.currentLevelName = "Stand your Ground";
         SceneManager.LoadScene(GameManager.instance.loadingScreenLevel);
     }

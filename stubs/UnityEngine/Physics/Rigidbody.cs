@@ -1,0 +1,75 @@
+// Stand-in for the Unity engine: plain headless replacement, not Unity's code.
+using System;
+
+namespace UnityEngine
+{
+    public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
+
+    [Flags]
+    public enum RigidbodyConstraints
+    {
+        None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8,
+        FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64,
+        FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
+    }
+
+    // Moved by Physics.Simulate; no gravity and no contact response.
+    public class Rigidbody : Component
+    {
+        public float mass = 1f, drag, angularDrag = 0.05f;
+        public Vector3 velocity;
+        public Vector3 angularVelocity; // radians per second, world space
+        public bool isKinematic, useGravity = true;
+        public RigidbodyConstraints constraints;
+        private Vector3 pendingAcceleration, pendingVelocityChange;
+
+        public Vector3 position { get => transform.position; set => transform.position = value; }
+        public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
+
+        // Accumulates; takes effect in the next physics step.
+        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
+        {
+            if (mode == ForceMode.Force) pendingAcceleration += force / mass;
+            else if (mode == ForceMode.Acceleration) pendingAcceleration += force;
+            else if (mode == ForceMode.Impulse) pendingVelocityChange += force / mass;
+            else pendingVelocityChange += force;
+        }
+
+        public void AddRelativeForce(Vector3 force, ForceMode mode = ForceMode.Force) => AddForce(transform.rotation * force, mode);
+
+        // Only the linear part is simulated.
+        public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode = ForceMode.Force) => AddForce(force, mode);
+
+        // Pushes away from position (pulls for a negative force), fading linearly to 0 at radius;
+        // radius 0 gives the full force at any distance. The direction is taken from a point
+        // upwardsModifier below position.
+        public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius,
+            float upwardsModifier = 0f, ForceMode mode = ForceMode.Force)
+        {
+            Vector3 body = transform.position;
+            float distance = Vector3.Distance(body, explosionPosition);
+            if (explosionRadius > 0f && distance > explosionRadius) return;
+            float scale = explosionRadius > 0f ? 1f - distance / explosionRadius : 1f;
+            Vector3 dir = (body - explosionPosition + new Vector3(0, upwardsModifier, 0)).normalized;
+            AddForce(dir * (explosionForce * scale), mode);
+        }
+
+        internal void Integrate(float step)
+        {
+            if (!isKinematic)
+            {
+                velocity = (velocity + pendingAcceleration * step + pendingVelocityChange) / (1f + drag * step);
+                angularVelocity /= 1f + angularDrag * step;
+                for (int i = 0; i < 3; i++)
+                {
+                    if (((int)constraints & (2 << i)) != 0) velocity[i] = 0f;
+                    if (((int)constraints & (16 << i)) != 0) angularVelocity[i] = 0f;
+                }
+                if (velocity.sqrMagnitude > 0f) transform.position += velocity * step;
+                float w = angularVelocity.magnitude;
+                if (w > 0f) transform.rotation = Quaternion.AngleAxis(w * step * Mathf.Rad2Deg, angularVelocity / w) * transform.rotation;
+            }
+            pendingAcceleration = pendingVelocityChange = Vector3.zero;
+        }
+    }
+}
