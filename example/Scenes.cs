@@ -153,7 +153,8 @@ public static class Scenes
         player.maskedMarker.AddComponent<SpriteRenderer>();
         player.grenadeSprite = Sprite.Create(new Texture2D(8, 8), new Rect(0, 0, 8, 8), Vector2.zero);
 
-        GameObject gun = Make("Airgun", body.gameObject);
+        // The gun is held a step ahead of the body, so its air ball starts clear of the player.
+        GameObject gun = Make("Airgun", body.gameObject, 0, 1);
         // The gun fires along its -up, so it is turned to fire where the player faces.
         gun.transform.localRotation = Quaternion.Euler(-90, 0, 0);
         Make("Smoke", gun).AddComponent<ParticleSystem>();

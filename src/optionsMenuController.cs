@@ -1,4 +1,3 @@
-using UnityEngine.SceneManagement;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -19,10 +18,5 @@ public class optionsMenuController : MonoBehaviour
         // bool.ToString() gives "True" or "False".
         bloom.onValueChanged.AddListener(on => PlayerPrefs.SetString("bloom", on.ToString()));
         vignetting.onValueChanged.AddListener(on => PlayerPrefs.SetString("vignetting", on.ToString()));
-    }
-
-    public void MainMenu()
-    {
-        SceneManager.LoadScene("mainMenu");
     }
 }

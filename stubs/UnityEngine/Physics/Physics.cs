@@ -158,7 +158,8 @@ namespace UnityEngine
             var old = contacts;
             contacts = now;
             foreach (var kv in old)
-                if (!now.ContainsKey(kv.Key)) Raise(kv.Key.Item1, kv.Key.Item2, kv.Value, "Exit");
+                // As Unity, a destroyed collider sends no exit.
+                if (!now.ContainsKey(kv.Key) && kv.Key.Item1 != null && kv.Key.Item2 != null) Raise(kv.Key.Item1, kv.Key.Item2, kv.Value, "Exit");
             foreach (var kv in now)
                 Raise(kv.Key.Item1, kv.Key.Item2, kv.Value, old.ContainsKey(kv.Key) ? "Stay" : "Enter");
         }
