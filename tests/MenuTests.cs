@@ -111,13 +111,16 @@ public class MenuTests : GameTest
             for (int i = 0; i < b.Length; i++)
                 (b[i] = Make("Level" + (i + 1).ToString("000"), m.gameObject).AddComponent<Button>()).interactable = false;
             m.buttons = b;
+            m.cursorTexture = new Texture2D(32, 32);
             b[11].onClick.AddListener(m.Level012);
         });
         EngineHost.Frame();
+        Assert.Equal(m.cursorTexture, EngineHost.cursor);
         Assert.Equal(new[] { 11 }, Enumerable.Range(0, 18).Where(i => b[i].interactable));
         Time.timeScale = 0;
         b[11].onClick.Invoke();
         Assert.Equal(1, Time.timeScale);
+        Assert.Null(EngineHost.cursor);
         EngineHost.Frame(2);
         Assert.Equal(new[] { "loadingScreen", "level 012" }, EngineHost.loadedScenes);
         Assert.Equal("Don’t get it twisted", GameManager.instance.currentLevelName);

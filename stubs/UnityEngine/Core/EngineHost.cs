@@ -14,6 +14,7 @@ namespace UnityEngine
         public static float frameTime = 0.02f;
         public static string resourcesPath = Path.Combine(AppContext.BaseDirectory, "Resources");
         public static bool quitRequested { get; internal set; }
+        public static Texture2D cursor { get; internal set; }
         public static int exceptionCount;
         public static Exception lastException;
         public static List<string> loadedScenes = new List<string>();
@@ -44,6 +45,7 @@ namespace UnityEngine
             pendingScene = null;
             loadedScenes.Clear();
             quitRequested = false;
+            cursor = null;
             exceptionCount = 0;
             lastException = null;
             Physics.ResetState();

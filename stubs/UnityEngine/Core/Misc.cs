@@ -11,7 +11,7 @@ namespace UnityEngine
 
     public static class Cursor
     {
-        public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode) { }
+        public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode) { EngineHost.cursor = texture; }
     }
 
     public static class PlayerPrefs
