@@ -20,7 +20,7 @@ public static class Program
 
         PlayerController player = GameManager.instance.GetPlayer();
         Rigidbody wheel = GameObject.Find("Wheel").GetComponent<Rigidbody>();
-        TurnObjectOnOff door = UnityEngine.Object.FindObjectOfType<ChargeTrigger>().switchables[0] as TurnObjectOnOff;
+        Switchable door = UnityEngine.Object.FindObjectOfType<ChargeTrigger>().switchables[0];
         Console.WriteLine("Door on: " + door.isActive + ", health " + player.GetHealth());
 
         Console.WriteLine("Walking toward the dynamo");

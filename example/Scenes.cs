@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -10,18 +9,19 @@ using UnityStandardAssets.ImageEffects;
 /// </summary>
 public static class Scenes
 {
-    public static readonly string[] soundNames = { "Air_grenade", "Air_gun", "Air_gun_charge", "Air_trigger_off",
+    static readonly string[] soundNames = { "Air_grenade", "Air_gun", "Air_gun_charge", "Air_trigger_off",
         "Air_trigger_on", "Dynamo_loop", "Enemy_spawn", "Hugbot_attack", "Hugbot_death", "Laser_wall", "Magnet_loop",
         "Pressureplate_in", "Pressureplate_out", "Propellor_end", "Propellor_loop", "Propellor_start", "Tankbot_shot" };
 
     public static void Register()
     {
-        EngineHost.RegisterScene("splash", () => Make("Logo").AddComponent<Image>().gameObject.AddComponent<FadeInLogo>());
+        EngineHost.RegisterScene("splash", () => Make("Logo", Make("Canvas")).AddComponent<Image>().gameObject.AddComponent<FadeInLogo>());
         EngineHost.RegisterScene("mainMenu", MainMenu);
         EngineHost.RegisterScene("loadingScreen", () =>
         {
             Managers();
-            Make("Canvas").AddComponent<LoadingScreen>().levelNameText = Make("Level Name").AddComponent<Text>();
+            GameObject canvas = Make("Canvas");
+            canvas.AddComponent<LoadingScreen>().levelNameText = Make("Level Name", canvas).AddComponent<Text>();
         });
         EngineHost.RegisterScene("level0_1", Level);
     }
@@ -55,7 +55,7 @@ public static class Scenes
             Make(overlay, overlays).SetActive(false);
     }
 
-    /// GameManager and SoundManager, which every scene of the game holds.
+    /// GameManager and SoundManager, which every scene after the splash holds.
     public static void Managers()
     {
         Make("GameManager").AddComponent<GameManager>();
@@ -163,6 +163,7 @@ public static class Scenes
         airgun.ChargeEmitter = Make("Charge Emitter", gun);
         airgun.ChargeEmitter.AddComponent<ParticleSystem>();
         airgun.airBullet = EngineHost.Prefab("AirBall");
+        airgun.airBullet.layer = LayerMask.NameToLayer("PlayerBullets");
         airgun.airBullet.AddComponent<SphereCollider>().radius = 0.3f;
         airgun.airBullet.AddComponent<Rigidbody>();
         AirBullet ball = airgun.airBullet.AddComponent<AirBullet>();

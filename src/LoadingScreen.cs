@@ -11,7 +11,7 @@ public class LoadingScreen : MonoBehaviour
 
     void Start()
     {
-        // Without a name (new game, restart) the text keeps what the scene gives it.
+        // Without a name the text keeps what the scene gives it.
         if (!string.IsNullOrEmpty(GameManager.instance.currentLevelName))
         {
             levelNameText.text = GameManager.instance.currentLevelName;

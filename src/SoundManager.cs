@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -12,9 +13,22 @@ public class SoundManager : MonoBehaviour
     public AudioSource musicSource;
     public float musicVolume = 1f;
 
+    private List<AudioSource> loops = new List<AudioSource>();
+
     void Awake()
     {
         instance = this;
+    }
+
+    void Update()
+    {
+        // Callers stop a loop when they are done with it, so a stopped loop's object goes away as a
+        // one-shot's does.
+        foreach (AudioSource loop in loops.FindAll(source => !source.isPlaying))
+        {
+            loops.Remove(loop);
+            Destroy(loop.gameObject);
+        }
     }
 
     // An empty name plays the given clip. The source is destroyed once the clip has ended.
@@ -34,6 +48,7 @@ public class SoundManager : MonoBehaviour
         source.loop = true;
         source.volume = volume;
         source.Play();
+        loops.Add(source);
         return source;
     }
 

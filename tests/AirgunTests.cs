@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -161,11 +162,13 @@ public class AirgunTests : GameTest
         Level(() => Core(door = Scenes.Make("Door", null, 5, 5).AddComponent<TurnObjectOnOff>(), true));
         Assert.False(door.isActive);
         Hold("Fire2", 1.1f);
-        GameObject ball = Gun.getCurrentBullet();
         EngineHost.Run(0.5f);
         Assert.False(door.isActive);
+        // the player's ball is swapped for the trigger's own copy, which re-arms the gun
+        Assert.True(Gun.getCurrentBullet() == null);
+        Assert.False(Gun.isAirBallAirbone);
         EngineHost.Run(2);
-        Assert.Equal(new Vector3(0.5f, 1, 5), ball.transform.position);
+        Assert.Equal(new Vector3(0.5f, 1, 5), Object.FindObjectOfType<AirBullet>().transform.position);
         Assert.True(door.isActive);
         Hold("Fire1", 0.3f);
         Assert.False(door.isActive);
@@ -210,6 +213,8 @@ public class AirgunTests : GameTest
         Assert.True(door.isActive);
         EngineHost.Run(2);
         Assert.False(door.isActive);
+        // idle, the dynamo stops and drops its loop each frame: the stopped loops go away
+        Assert.True(Object.FindObjectsOfType<AudioSource>().Count(a => a.name == "Dynamo_loop") <= 2);
         for (int w = 3; w <= 6; w += 3)
         {
             l.forceQueue.Enqueue(900f);

@@ -30,13 +30,9 @@ namespace Pathfinding
         {
         }
 
+        // The game's enemies override it and move themselves with the methods below.
         public virtual void Update()
         {
-            if (!canMove)
-                return;
-            Vector3 direction = CalculateVelocity(GetFeetPosition());
-            RotateTowards(targetDirection);
-            transform.position += direction * speed * Time.deltaTime;
         }
 
         // Unit direction toward the target on the ground plane; zero without a target or once it is reached.

@@ -1,6 +1,4 @@
 // Stand-in for the Unity engine: plain headless replacement, not Unity's code.
-using System.Collections.Generic;
-
 namespace UnityEngine
 {
     public class Animator : Behaviour
@@ -9,18 +7,13 @@ namespace UnityEngine
         const float stateLength = 1f;
         string state;
         float stateStart;
-        List<string> trueBools = new List<string>();
 
-        public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
+        // A state already playing goes on from where it is (as Unity).
+        public void Play(string stateName)
         {
-            // Without a time, a state already playing goes on from where it is (as Unity).
-            if (float.IsNegativeInfinity(normalizedTime))
-            {
-                if (stateName == state) return;
-                normalizedTime = 0f;
-            }
+            if (stateName == state) return;
             state = stateName;
-            stateStart = Time.time - normalizedTime * stateLength;
+            stateStart = Time.time;
         }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
@@ -28,12 +21,8 @@ namespace UnityEngine
             return new AnimatorStateInfo(state, state == null ? 0f : (Time.time - stateStart) / stateLength);
         }
 
-        public void SetBool(string name, bool value)
-        {
-            trueBools.Remove(name);
-            if (value) trueBools.Add(name);
-        }
-        public bool GetBool(string name) { return trueBools.Contains(name); }
+        // There is no controller, so parameters change nothing.
+        public void SetBool(string name, bool value) { }
     }
 
     public struct AnimatorStateInfo

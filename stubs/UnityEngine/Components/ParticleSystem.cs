@@ -5,8 +5,6 @@ namespace UnityEngine
     {
         // Plays from the start, as a system with Unity's default playOnAwake does.
         bool playing = true;
-        bool emitting = true;
-        MinMaxCurve emissionRate = new MinMaxCurve(10f);
 
         public float startLifetime = 5f;
 
@@ -16,23 +14,19 @@ namespace UnityEngine
         public void Stop() { playing = false; }
 
         [System.Obsolete("enableEmission property is deprecated. Use emission.enabled instead.")]
-        public bool enableEmission { get { return emitting; } set { emitting = value; } }
+        public bool enableEmission { get; set; } = true;
 
-        public EmissionModule emission { get { return new EmissionModule(this); } }
+        // Nothing reads the emission back, so the module keeps no link to the system.
+        public EmissionModule emission { get { return new EmissionModule(); } }
 
         public struct EmissionModule
         {
-            readonly ParticleSystem system;
-            internal EmissionModule(ParticleSystem system) { this.system = system; }
-
-            public bool enabled { get { return system.emitting; } set { system.emitting = value; } }
-            public MinMaxCurve rate { get { return system.emissionRate; } set { system.emissionRate = value; } }
+            public MinMaxCurve rate;
         }
 
         public struct MinMaxCurve
         {
-            public float constant;
-            public MinMaxCurve(float constant) { this.constant = constant; }
+            public MinMaxCurve(float constant) { }
         }
     }
 }

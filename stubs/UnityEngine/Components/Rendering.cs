@@ -76,11 +76,10 @@ namespace UnityEngine
     public class Sprite : Object
     {
         public Rect rect { get; private set; }
-        public Texture2D texture { get; private set; }
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
-            return new Sprite { texture = texture, rect = rect, name = texture.name };
+            return new Sprite { rect = rect, name = texture.name };
         }
     }
 
@@ -95,13 +94,8 @@ namespace UnityEngine
         public bool useWorldSpace = true;
         Vector3[] positions = { Vector3.zero, new Vector3(0, 0, 1) };
 
-        public int positionCount
-        {
-            get { return positions.Length; }
-            set { System.Array.Resize(ref positions, value); }
-        }
         [System.Obsolete("Use positionCount instead.")]
-        public void SetVertexCount(int count) { positionCount = count; }
+        public void SetVertexCount(int count) { System.Array.Resize(ref positions, count); }
         public void SetPosition(int index, Vector3 position) { positions[index] = position; }
         public Vector3 GetPosition(int index) { return positions[index]; }
     }

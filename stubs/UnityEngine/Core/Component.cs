@@ -11,17 +11,11 @@ namespace UnityEngine
         public override string name { get { return go.name; } set { go.name = value; } }
         public string tag { get { return go.tag; } set { go.tag = value; } }
 
-        public bool CompareTag(string tag) { return go.tag == tag; }
         public T GetComponent<T>() { return go.GetComponent<T>(); }
         public T[] GetComponents<T>() { return go.GetComponents<T>(); }
         public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return go.GetComponentsInChildren<T>(includeInactive); }
+        public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(); }
         public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
-
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            go.SendMessage(methodName, value, options);
-        }
     }
 
     public class Behaviour : Component

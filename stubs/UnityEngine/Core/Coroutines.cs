@@ -24,7 +24,6 @@ namespace UnityEngine
         internal bool done, fixedWait;
         internal int frame;
         internal double at;
-        internal Coroutine waitFor;
     }
 
     public class MonoBehaviour : Behaviour
@@ -41,7 +40,6 @@ namespace UnityEngine
 
         public void StopCoroutine(string methodName) { Scheduler.Stop(c => c.owner == this && c.method == methodName); }
         public void StopCoroutine(IEnumerator routine) { Scheduler.Stop(c => c.owner == this && c.routine == routine); }
-        public void StopCoroutine(Coroutine routine) { Scheduler.Stop(c => c == routine); }
         public void StopAllCoroutines() { Scheduler.Stop(c => c.owner == this); }
 
         public void Invoke(string methodName, float time) { InvokeRepeating(methodName, time, -1f); }
@@ -51,9 +49,7 @@ namespace UnityEngine
             Scheduler.invokes.Add(new Scheduler.Invocation { owner = this, method = methodName, at = Time.timeD + time, rate = repeatRate });
         }
 
-        public void CancelInvoke() { Scheduler.invokes.RemoveAll(i => i.owner == this); }
         public void CancelInvoke(string methodName) { Scheduler.invokes.RemoveAll(i => i.owner == this && i.method == methodName); }
-        public bool IsInvoking() { return Scheduler.invokes.Exists(i => i.owner == this); }
         public bool IsInvoking(string methodName) { return Scheduler.invokes.Exists(i => i.owner == this && i.method == methodName); }
     }
 
@@ -83,45 +79,34 @@ namespace UnityEngine
         static void Step(Coroutine c)
         {
             if (c.done) return;
-            if (c.owner.destroyed || !c.owner.gameObject.activeInHierarchy) { Finish(c, false); return; }
+            if (c.owner.destroyed || !c.owner.gameObject.activeInHierarchy) { Finish(c); return; }
             bool more;
             try { more = c.routine.MoveNext(); }
             catch (Exception e) { EngineHost.Report(e); more = false; }
             if (c.done) return;
-            if (!more) { Finish(c, true); return; }
+            if (!more) { Finish(c); return; }
             object y = c.routine.Current;
             c.frame = Time.frameCount + 1;
-            c.at = 0;
-            c.fixedWait = false;
-            c.waitFor = null;
-            if (y is WaitForSeconds w) c.at = Time.timeD + w.seconds;
-            else if (y is WaitForFixedUpdate) c.fixedWait = true;
-            else if (y is Coroutine sub) { if (!sub.done) c.waitFor = sub; }
-            else if (y is IEnumerator e)
-            {
-                Coroutine child = Start(c.owner, e, null);
-                if (child != null && !child.done) c.waitFor = child;
-            }
+            // The game yields only these, null and numbers (a number waits a frame, as Unity).
+            c.at = y is WaitForSeconds w ? Time.timeD + w.seconds : 0;
+            c.fixedWait = y is WaitForFixedUpdate;
         }
 
-        static void Finish(Coroutine c, bool resumeWaiting)
+        static void Finish(Coroutine c)
         {
             c.done = true;
             running.Remove(c);
-            if (resumeWaiting)
-                foreach (Coroutine p in running.ToArray())
-                    if (p.waitFor == c) { p.waitFor = null; Step(p); }
         }
 
         internal static void Stop(Predicate<Coroutine> match)
         {
-            foreach (Coroutine c in running.ToArray()) if (match(c)) Finish(c, false);
+            foreach (Coroutine c in running.ToArray()) if (match(c)) Finish(c);
         }
 
         internal static void ResumeFrame()
         {
             foreach (Coroutine c in running.ToArray())
-                if (!c.done && !c.fixedWait && c.waitFor == null && Time.frameCount >= c.frame && Time.timeD + Eps >= c.at) Step(c);
+                if (!c.done && !c.fixedWait && Time.frameCount >= c.frame && Time.timeD + Eps >= c.at) Step(c);
         }
 
         internal static void ResumeFixed()

@@ -97,7 +97,6 @@ namespace UnityEngine
         {
             Input.NextFrame();
             Time.frameCount++;
-            Time.unscaledDeltaTime = frameTime;
             Time.unscaledD += frameTime;
             Time.frameDelta = frameTime * Time.timeScale;
             Time.timeD += Time.frameDelta;

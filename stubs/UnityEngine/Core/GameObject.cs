@@ -52,8 +52,6 @@ namespace UnityEngine
             EngineHost.SyncTree(this);
         }
 
-        public bool CompareTag(string tag) { return this.tag == tag; }
-
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
         public Component AddComponent(Type componentType)
@@ -110,18 +108,19 @@ namespace UnityEngine
             return all.Length > 0 ? all[0] : default(T);
         }
 
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
+        // Active objects only.
+        public T[] GetComponentsInChildren<T>()
         {
             var r = new List<T>();
-            if (includeInactive || ActiveChain(false)) Collect(this, includeInactive, r);
+            if (ActiveChain(false)) Collect(this, r);
             return r.ToArray();
         }
 
-        static void Collect<T>(GameObject go, bool includeInactive, List<T> r)
+        static void Collect<T>(GameObject go, List<T> r)
         {
-            if (!includeInactive && !go.activeSelfFlag) return;
+            if (!go.activeSelfFlag) return;
             foreach (Component c in go.components) if (c is T t) r.Add(t);
-            foreach (Transform child in go.transform.children) Collect(child.go, includeInactive, r);
+            foreach (Transform child in go.transform.children) Collect(child.go, r);
         }
 
         public T GetComponentInParent<T>()

@@ -8,20 +8,16 @@ namespace UnityEngine
     {
         internal static Dictionary<string, float> axes = new Dictionary<string, float>();
         internal static HashSet<string> held = new HashSet<string>();
-        static HashSet<string> last = new HashSet<string>(), down = new HashSet<string>(), up = new HashSet<string>();
+        static HashSet<string> last = new HashSet<string>(), down = new HashSet<string>();
 
-        public static float GetAxis(string axisName) { float v; return axes.TryGetValue(axisName, out v) ? v : 0f; }
-        public static float GetAxisRaw(string axisName) { return GetAxis(axisName); }
+        public static float GetAxisRaw(string axisName) { float v; return axes.TryGetValue(axisName, out v) ? v : 0f; }
         public static bool GetButton(string buttonName) { return held.Contains(buttonName); }
         public static bool GetButtonDown(string buttonName) { return down.Contains(buttonName); }
-        public static bool GetButtonUp(string buttonName) { return up.Contains(buttonName); }
 
         internal static void NextFrame()
         {
             down = new HashSet<string>(held);
             down.ExceptWith(last);
-            up = new HashSet<string>(last);
-            up.ExceptWith(held);
             last = new HashSet<string>(held);
         }
 
@@ -31,7 +27,6 @@ namespace UnityEngine
             held.Clear();
             last.Clear();
             down.Clear();
-            up.Clear();
         }
     }
 }

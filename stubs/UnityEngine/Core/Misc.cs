@@ -7,7 +7,7 @@ namespace UnityEngine
 {
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 
-    public enum CursorMode { Auto, ForceSoftware }
+    public enum CursorMode { Auto }
 
     public static class Cursor
     {
@@ -18,7 +18,7 @@ namespace UnityEngine
     {
         internal static Dictionary<string, string> prefs = new Dictionary<string, string>();
 
-        public static string GetString(string key, string defaultValue = "") { string v; return prefs.TryGetValue(key, out v) ? v : defaultValue; }
+        public static string GetString(string key) { string v; return prefs.TryGetValue(key, out v) ? v : ""; }
         public static void SetString(string key, string value) { prefs[key] = value; }
     }
 
@@ -41,7 +41,7 @@ namespace UnityEngine
         public static void Log(object message) { Console.WriteLine(message); }
         public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
         public static void LogError(object message) { Console.WriteLine("Error: " + message); }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color = default(Color), float duration = 0f) { }
+        public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
     }
 
     public static class Gizmos
@@ -65,24 +65,18 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class HideInInspector : Attribute { }
 
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class SerializeField : Attribute { }
-
     // Layer names come from the project's settings, ProjectSettings/TagManager.asset next to this assembly.
     public struct LayerMask
     {
         static string[] names;
         int mask;
 
-        public int value { get { return mask; } set { mask = value; } }
         public static implicit operator int(LayerMask m) { return m.mask; }
         public static implicit operator LayerMask(int i) { return new LayerMask { mask = i }; }
 
         public static int NameToLayer(string layerName)
         {
-            string[] all = Names;
-            for (int i = 0; i < all.Length; i++) if (all[i] != "" && all[i] == layerName) return i;
-            return -1;
+            return layerName == "" ? -1 : Array.IndexOf(Names, layerName);
         }
 
         public static string LayerToName(int layer) { return layer >= 0 && layer < 32 ? Names[layer] : ""; }
@@ -92,7 +86,7 @@ namespace UnityEngine
         static string[] Load()
         {
             var r = new string[32];
-            for (int i = 0; i < 32; i++) r[i] = "";
+            Array.Fill(r, "");
             string path = Path.Combine(AppContext.BaseDirectory, "ProjectSettings", "TagManager.asset");
             if (!File.Exists(path)) { Debug.LogWarning("No layer names: " + path + " is missing."); return r; }
             bool inLayers = false;

@@ -107,7 +107,7 @@ namespace UnityEngine
             return go;
         }
 
-        // Game types: public and [SerializeField] fields, as Unity serializes them; engine types: every field.
+        // Game types: public fields, as Unity serializes them; engine types: every field.
         static void CopyFields(object src, object dst, Type type, Dictionary<object, object> map, int depth)
         {
             for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Transform)
@@ -115,8 +115,7 @@ namespace UnityEngine
             {
                 bool engine = t.Assembly == typeof(Object).Assembly;
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (engine || ((f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && !f.IsDefined(typeof(NonSerializedAttribute), false) && !f.IsInitOnly
-                        && !typeof(Delegate).IsAssignableFrom(f.FieldType)))
+                    if (engine || f.IsPublic && !f.IsInitOnly && !typeof(Delegate).IsAssignableFrom(f.FieldType))
                         f.SetValue(dst, CopyValue(f.GetValue(src), map, depth));
             }
             if (src is Behaviour b) ((Behaviour)dst).enabledFlag = b.enabledFlag;

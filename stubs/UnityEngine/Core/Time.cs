@@ -14,13 +14,12 @@ namespace UnityEngine
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float timeScale { get; set; } = 1f;
         public static float unscaledTime { get { return (float)unscaledD; } }
-        public static float unscaledDeltaTime { get; internal set; }
         public static int frameCount { get; internal set; }
 
         internal static void Reset()
         {
             timeD = fixedD = unscaledD = 0;
-            frameDelta = unscaledDeltaTime = 0f;
+            frameDelta = 0f;
             inFixed = false;
             fixedDeltaTime = 0.02f;
             timeScale = 1f;

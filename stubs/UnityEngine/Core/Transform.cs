@@ -4,8 +4,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum Space { World, Self }
-
     public class Transform : Component, IEnumerable
     {
         internal Vector3 lp, ls = Vector3.one;
@@ -29,20 +27,18 @@ namespace UnityEngine
             set { lr = par == null ? value : Quaternion.Inverse(par.rotation) * value; }
         }
 
-        public Vector3 eulerAngles { get { return Wrap(rotation.eulerAngles); } set { rotation = Quaternion.Euler(value); } }
+        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
         public Vector3 lossyScale { get { return par == null ? ls : Vector3.Scale(par.lossyScale, ls); } }
         public Vector3 forward { get { return rotation * Vector3.forward; } }
         public Vector3 up { get { return rotation * Vector3.up; } }
 
-        public Transform parent { get { return par; } set { SetParent(value, true); } }
+        public Transform parent { get { return par; } }
         public Transform root { get { Transform t = this; while (t.par != null) t = t.par; return t; } }
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
         public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
         static float Div(float a, float b) { return b == 0f ? 0f : a / b; }
-        static float Wrap(float a) { a %= 360f; return a < 0f ? a + 360f : a; }
-        static Vector3 Wrap(Vector3 e) { return new Vector3(Wrap(e.x), Wrap(e.y), Wrap(e.z)); }
 
         public Vector3 TransformPoint(Vector3 p)
         {
@@ -57,22 +53,12 @@ namespace UnityEngine
             return new Vector3(Div(v.x, ls.x), Div(v.y, ls.y), Div(v.z, ls.z));
         }
 
-        public void SetParent(Transform parent) { SetParent(parent, true); }
-
+        // Every caller keeps the local values (worldPositionStays false).
         public void SetParent(Transform parent, bool worldPositionStays)
         {
-            Vector3 wp = position, ws = lossyScale;
-            Quaternion wr = rotation;
             if (par != null) par.children.Remove(this);
             par = parent;
             if (par != null) par.children.Add(this);
-            if (worldPositionStays)
-            {
-                position = wp;
-                rotation = wr;
-                Vector3 ps = par == null ? Vector3.one : par.lossyScale;
-                ls = new Vector3(Div(ws.x, ps.x), Div(ws.y, ps.y), Div(ws.z, ps.z));
-            }
             EngineHost.SyncTree(go);
         }
 
@@ -90,22 +76,12 @@ namespace UnityEngine
             return t;
         }
 
-        public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
-        {
-            if (relativeTo == Space.Self) lr = lr * Quaternion.Euler(eulers);
-            else rotation = Quaternion.Euler(eulers) * rotation;
-        }
+        // In local space (Unity's default).
+        public void Rotate(float xAngle, float yAngle, float zAngle) { lr = lr * Quaternion.Euler(xAngle, yAngle, zAngle); }
 
-        public void Rotate(float xAngle, float yAngle, float zAngle, Space relativeTo = Space.Self)
+        public void LookAt(Transform target)
         {
-            Rotate(new Vector3(xAngle, yAngle, zAngle), relativeTo);
-        }
-
-        public void LookAt(Transform target) { LookAt(target.position); }
-
-        public void LookAt(Vector3 worldPosition)
-        {
-            Vector3 d = worldPosition - position;
+            Vector3 d = target.position - position;
             if (d.sqrMagnitude > 0f) rotation = Quaternion.LookRotation(d, Vector3.up);
         }
 

@@ -13,19 +13,10 @@ namespace UnityEngine
 
         public static Color red => new Color(1, 0, 0);
         public static Color green => new Color(0, 1, 0);
-        public static Color blue => new Color(0, 0, 1);
         public static Color white => new Color(1, 1, 1);
-        public static Color black => new Color(0, 0, 0);
-        public static Color yellow => new Color(1, 0.92156863f, 0.015686275f);
-        public static Color cyan => new Color(0, 1, 1);
-        public static Color clear => new Color(0, 0, 0, 0);
-        public static Color grey => new Color(0.5f, 0.5f, 0.5f);
 
-        public static Color operator +(Color x, Color y) => new Color(x.r + y.r, x.g + y.g, x.b + y.b, x.a + y.a);
         public static Color operator -(Color x, Color y) => new Color(x.r - y.r, x.g - y.g, x.b - y.b, x.a - y.a);
-        public static Color operator *(Color x, Color y) => new Color(x.r * y.r, x.g * y.g, x.b * y.b, x.a * y.a);
         public static Color operator *(Color x, float f) => new Color(x.r * f, x.g * f, x.b * f, x.a * f);
-        public static Color operator *(float f, Color x) => x * f;
         public static Color operator /(Color x, float f) => new Color(x.r / f, x.g / f, x.b / f, x.a / f);
         // Equal within Unity's tolerance (as 4-vectors).
         public static bool operator ==(Color x, Color y)
@@ -34,8 +25,6 @@ namespace UnityEngine
             return d.r * d.r + d.g * d.g + d.b * d.b + d.a * d.a < 9.99999944e-11f;
         }
         public static bool operator !=(Color x, Color y) => !(x == y);
-
-        public static Color Lerp(Color x, Color y, float t) => x + (y - x) * Mathf.Clamp01(t);
 
         public override bool Equals(object o) => o is Color v && r == v.r && g == v.g && b == v.b && a == v.a;
         public override int GetHashCode() => HashCode.Combine(r, g, b, a);

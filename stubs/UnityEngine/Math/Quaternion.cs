@@ -24,9 +24,6 @@ namespace UnityEngine
             return v + q.w * t + Vector3.Cross(u, t);
         }
 
-        public static bool operator ==(Quaternion a, Quaternion b) => Dot(a, b) > 1f - 1e-6f;
-        public static bool operator !=(Quaternion a, Quaternion b) => !(a == b);
-
         public static float Dot(Quaternion a, Quaternion b) => a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
 
         public static Quaternion Inverse(Quaternion q)
@@ -71,7 +68,6 @@ namespace UnityEngine
                 }
                 return new Vector3(Wrap(ex), Wrap(ey), Wrap(ez));
             }
-            set { this = Euler(value); }
         }
 
         private static float Wrap(double rad)
@@ -93,13 +89,6 @@ namespace UnityEngine
         }
 
         public static Quaternion LookRotation(Vector3 forward) => LookRotation(forward, Vector3.up);
-
-        // Angle in degrees between two rotations.
-        public static float Angle(Quaternion a, Quaternion b)
-        {
-            float d = Math.Min(Math.Abs(Dot(a, b)), 1f);
-            return d > 1f - 1e-6f ? 0f : (float)(Math.Acos(d) * 360.0 / Math.PI);
-        }
 
         public override bool Equals(object o) => o is Quaternion v && x == v.x && y == v.y && z == v.z && w == v.w;
         public override int GetHashCode() => HashCode.Combine(x, y, z, w);

@@ -5,8 +5,7 @@ namespace UnityEngine
 {
     public class PhysicMaterial
     {
-        public string name = "";
-        public float dynamicFriction = 0.6f, staticFriction = 0.6f, bounciness;
+        public float dynamicFriction = 0.6f, staticFriction = 0.6f;
     }
 
     // Shapes live in world space: boxes and capsules are tested as their world AABB, spheres as spheres.
@@ -14,23 +13,13 @@ namespace UnityEngine
     {
         public bool enabled = true;
         public bool isTrigger;
-        public PhysicMaterial sharedMaterial;
-        private bool ownMaterial;
+        private PhysicMaterial ownMaterial;
 
-        // This collider's own copy of its material, made on first use (as Unity).
+        // This collider's own material, made on first use (as Unity).
         public PhysicMaterial material
         {
-            get
-            {
-                if (!ownMaterial)
-                {
-                    PhysicMaterial s = sharedMaterial ?? new PhysicMaterial();
-                    sharedMaterial = new PhysicMaterial { name = s.name, dynamicFriction = s.dynamicFriction, staticFriction = s.staticFriction, bounciness = s.bounciness };
-                    ownMaterial = true;
-                }
-                return sharedMaterial;
-            }
-            set { sharedMaterial = value; ownMaterial = true; }
+            get { return ownMaterial ?? (ownMaterial = new PhysicMaterial()); }
+            set { ownMaterial = value; }
         }
 
         // The Rigidbody on this object or its nearest parent.
@@ -82,13 +71,13 @@ namespace UnityEngine
 
     public class SphereCollider : Collider
     {
-        public Vector3 center;
         public float radius = 0.5f;
 
+        // Centred on the object.
         internal override bool IsSphere(out Vector3 c, out float r)
         {
             Vector3 s = transform.lossyScale;
-            c = WorldPoint(center);
+            c = transform.position;
             r = radius * Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z)));
             return true;
         }
@@ -102,16 +91,9 @@ namespace UnityEngine
 
     public class CapsuleCollider : Collider
     {
-        public Vector3 center;
         public float radius = 0.5f;
-        public float height = 2f;
-        public int direction = 1; // 0 = X, 1 = Y, 2 = Z
 
-        internal override Bounds WorldBounds()
-        {
-            Vector3 half = Vector3.one * radius;
-            half[direction] = Math.Max(height * 0.5f, radius);
-            return BoxBounds(center, half);
-        }
+        // Upright, 2 high and centred on the object (Unity's defaults).
+        internal override Bounds WorldBounds() => BoxBounds(Vector3.zero, new Vector3(radius, Math.Max(1f, radius), radius));
     }
 }

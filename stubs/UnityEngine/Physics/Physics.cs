@@ -8,11 +8,10 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Collider collider;
-        public Vector3 point, normal;
+        public Vector3 point;
         public float distance;
 
         public Rigidbody rigidbody => collider != null ? collider.attachedRigidbody : null;
-        public Transform transform => collider != null ? collider.transform : null;
     }
 
     // What OnCollisionEnter/Stay/Exit receive; describes the other collider.
@@ -21,13 +20,11 @@ namespace UnityEngine
         public Collider collider { get; internal set; }
         public Rigidbody rigidbody { get; internal set; }
         public GameObject gameObject => rigidbody != null ? rigidbody.gameObject : collider.gameObject;
-        public Transform transform => gameObject.transform;
     }
 
     public static class Physics
     {
-        public const int IgnoreRaycastLayer = 1 << 2;
-        public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
+        public const int DefaultRaycastLayers = ~(1 << 2); // all but Ignore Raycast
         public const int AllLayers = ~0;
 
         // Unordered pair of colliders, compared by reference.
@@ -57,9 +54,6 @@ namespace UnityEngine
             return list;
         }
 
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) =>
-            Raycast(origin, direction, out RaycastHit _, maxDistance, layerMask);
-
         // Nearest hit, triggers included; a collider the ray starts inside is ignored.
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
         {
@@ -67,8 +61,8 @@ namespace UnityEngine
             Vector3 d = direction.normalized;
             if (d == Vector3.zero) return false;
             foreach (Collider c in Live(layerMask))
-                if (RayTest(c, origin, d, out float t, out Vector3 n) && t <= maxDistance && (hitInfo.collider == null || t < hitInfo.distance))
-                    hitInfo = new RaycastHit { collider = c, distance = t, point = origin + d * t, normal = n };
+                if (RayTest(c, origin, d, out float t) && t <= maxDistance && (hitInfo.collider == null || t < hitInfo.distance))
+                    hitInfo = new RaycastHit { collider = c, distance = t, point = origin + d * t };
             return hitInfo.collider != null;
         }
 
@@ -85,24 +79,21 @@ namespace UnityEngine
             return Live(layerMask).FindAll(c => BoxOverlaps(box, c)).ToArray();
         }
 
-        private static bool RayTest(Collider c, Vector3 o, Vector3 d, out float t, out Vector3 normal)
+        private static bool RayTest(Collider c, Vector3 o, Vector3 d, out float t)
         {
             t = 0f;
-            normal = Vector3.zero;
             if (c.IsSphere(out Vector3 sc, out float r))
             {
                 Vector3 m = o - sc;
                 float b = Vector3.Dot(m, d), cc = m.sqrMagnitude - r * r, disc = b * b - cc;
                 if (cc <= 0f || b > 0f || disc < 0f) return false; // starts inside, points away or misses
                 t = Math.Max(0f, -b - (float)Math.Sqrt(disc));
-                normal = (o + d * t - sc).normalized;
                 return true;
             }
             Bounds bb = c.WorldBounds();
             if (bb.Contains(o)) return false;
             Vector3 lo = bb.min, hi = bb.max;
             float tmax = float.PositiveInfinity;
-            int axis = -1;
             for (int i = 0; i < 3; i++)
             {
                 if (Math.Abs(d[i]) < 1e-12f)
@@ -112,11 +103,10 @@ namespace UnityEngine
                 }
                 float t1 = (lo[i] - o[i]) / d[i], t2 = (hi[i] - o[i]) / d[i];
                 if (t1 > t2) (t1, t2) = (t2, t1);
-                if (t1 > t) { t = t1; axis = i; }
+                t = Math.Max(t, t1);
                 tmax = Math.Min(tmax, t2);
                 if (t > tmax) return false;
             }
-            if (axis >= 0) normal[axis] = d[axis] > 0f ? -1f : 1f;
             return true;
         }
 
@@ -157,11 +147,12 @@ namespace UnityEngine
             }
             var old = contacts;
             contacts = now;
-            foreach (var kv in old)
-                // As Unity, a destroyed collider sends no exit.
-                if (!now.ContainsKey(kv.Key) && kv.Key.Item1 != null && kv.Key.Item2 != null) Raise(kv.Key.Item1, kv.Key.Item2, kv.Value, "Exit");
-            foreach (var kv in now)
-                Raise(kv.Key.Item1, kv.Key.Item2, kv.Value, old.ContainsKey(kv.Key) ? "Stay" : "Enter");
+            foreach (var (pair, trigger) in old)
+                // As Unity, no exit for a destroyed collider, nor for a deactivated or disabled one leaving a trigger.
+                if (!now.ContainsKey(pair) && pair.Item1 != null && pair.Item2 != null && (!trigger || pair.Item1.IsLive && pair.Item2.IsLive))
+                    Raise(pair.Item1, pair.Item2, trigger, "Exit");
+            foreach (var (pair, trigger) in now)
+                Raise(pair.Item1, pair.Item2, trigger, old.ContainsKey(pair) ? "Stay" : "Enter");
         }
 
         private static void Raise(Collider a, Collider b, bool trigger, string phase)

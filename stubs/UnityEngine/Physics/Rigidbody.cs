@@ -3,14 +3,13 @@ using System;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
+    public enum ForceMode { Force = 0, Impulse = 1 }
 
     [Flags]
     public enum RigidbodyConstraints
     {
-        None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8,
-        FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64,
-        FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
+        None = 0, FreezePositionY = 4, FreezePosition = 14,
+        FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64
     }
 
     // Moved by Physics.Simulate; no gravity and no contact response.
@@ -19,26 +18,23 @@ namespace UnityEngine
         public float mass = 1f, drag, angularDrag = 0.05f;
         public Vector3 velocity;
         public Vector3 angularVelocity; // radians per second, world space
-        public bool isKinematic, useGravity = true;
+        public bool isKinematic;
         public RigidbodyConstraints constraints;
         private Vector3 pendingAcceleration, pendingVelocityChange;
 
         public Vector3 position { get => transform.position; set => transform.position = value; }
-        public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
 
         // Accumulates; takes effect in the next physics step.
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
         {
             if (mode == ForceMode.Force) pendingAcceleration += force / mass;
-            else if (mode == ForceMode.Acceleration) pendingAcceleration += force;
-            else if (mode == ForceMode.Impulse) pendingVelocityChange += force / mass;
-            else pendingVelocityChange += force;
+            else pendingVelocityChange += force / mass;
         }
 
-        public void AddRelativeForce(Vector3 force, ForceMode mode = ForceMode.Force) => AddForce(transform.rotation * force, mode);
+        public void AddRelativeForce(Vector3 force) => AddForce(transform.rotation * force);
 
         // Only the linear part is simulated.
-        public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode = ForceMode.Force) => AddForce(force, mode);
+        public void AddForceAtPosition(Vector3 force, Vector3 position) => AddForce(force);
 
         // Pushes away from position (pulls for a negative force), fading linearly to 0 at radius;
         // radius 0 gives the full force at any distance. The direction is taken from a point

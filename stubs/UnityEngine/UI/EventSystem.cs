@@ -4,7 +4,7 @@ namespace UnityEngine.EventSystems
     // Always present, without a GameObject: it only keeps the selection.
     public class EventSystem
     {
-        public static EventSystem current { get; set; } = new EventSystem();
+        public static EventSystem current { get; private set; } = new EventSystem();
 
         public GameObject currentSelectedGameObject { get; private set; }
 

@@ -16,8 +16,6 @@ namespace UnityEngine
             return t >= 1f ? toAlpha : fromAlpha + (toAlpha - fromAlpha) * Mathf.Max(t, 0f);
         }
 
-        public void SetAlpha(float alpha) { fromAlpha = toAlpha = alpha; fadeDuration = 0f; }
-
         internal void FadeAlpha(float alpha, float duration, bool ignoreTimeScale)
         {
             fromAlpha = GetAlpha();

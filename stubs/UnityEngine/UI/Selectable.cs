@@ -18,11 +18,10 @@ namespace UnityEngine.UI
 
     public class Slider : Selectable
     {
-        float minimum = 0f, maximum = 1f, current = 0f;
+        float maximum = 1f, current;
 
-        public float minValue { get { return minimum; } set { minimum = value; this.value = current; } }
         public float maxValue { get { return maximum; } set { maximum = value; this.value = current; } }
-        public float value { get { return current; } set { current = Mathf.Clamp(value, minimum, maximum); } }
+        public float value { get { return current; } set { current = Mathf.Clamp(value, 0f, maximum); } }
     }
 
     public class Toggle : Selectable
