@@ -54,6 +54,7 @@ namespace UnityEngine
         }
 
         // Every caller keeps the local values (worldPositionStays false).
+        // Every caller passes worldPositionStays false, so the local position, rotation and scale are kept.
         public void SetParent(Transform parent, bool worldPositionStays)
         {
             if (par != null) par.children.Remove(this);
