@@ -31,7 +31,7 @@ public class AirBallTrigger : Trigger
 	{
 		AirBullet bullet = collider.GetComponent<AirBullet>();
 		// Only the captured bullet leaving releases the trigger.
-		if (bullet != capturedAirBullet) { return; }
+		if (bullet == null || bullet != capturedAirBullet) { return; }
 
         SoundManager.instance.PlaySingle("Air_trigger_off", transform.position, null);
 
@@ -72,7 +72,7 @@ public class AirBallTrigger : Trigger
             // A bullet held when the trigger is switched off is detonated rather than left
             // floating.
             capturedAirBullet.Detonate();
-            capturedAirBullet = null;
+            AirBulletLeftCore();
         }
         
         emission.Off();

@@ -23,8 +23,8 @@ public class BallTriggerBottom : MonoBehaviour
 
 	void OnCollisionExit(Collision collision)
 	{
-		// Any ball leaving clears the state, even if it is not the tracked one.
-		if(collision.collider.tag == "Ball")
+		// Only the tracked ball leaving clears the state.
+		if(collision.gameObject == ball)
         {
             ballTrigger.DeactivateSwitchables();
             hasBall = false;

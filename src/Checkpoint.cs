@@ -33,8 +33,8 @@ public class Checkpoint : MonoBehaviour {
 
     private void OnTriggerExit(Collider collider)
     {
-        // Any collider leaving the trigger, player or not, turns the checkpoint off so it is used
-        // once.
-        this.gameObject.SetActive(false);
+        // The player leaving the trigger turns the checkpoint off so it is used once.
+        if (collider.tag == "Player")
+            this.gameObject.SetActive(false);
     }
 }

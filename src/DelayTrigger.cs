@@ -58,7 +58,7 @@ public class DelayTrigger : Trigger
 
 		// A deactivate arriving before activation completes is queued and applied right after it
 		// completes.
-		if (!isActive)
+		if (currentState == State.activating)
 		{
 			hasQueuedDeactivate = true;
 			return;

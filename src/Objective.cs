@@ -86,8 +86,8 @@ public class KillObjective : Trigger
     public override void Activate()
     {
         isActive = true;
-        // Subscribing again without deactivating adds the handler twice and counts each death
-        // twice.
+        // Unsubscribed first, so activating again does not add the handler twice.
+        GameManager.instance.onEnemyDied -= hasKilledEnemy;
         GameManager.instance.onEnemyDied += hasKilledEnemy;
     }
 

@@ -24,13 +24,13 @@ public class ProximityTrigger : Trigger
 
 	void OnTriggerExit(Collider other)
 	{
-		// Stopped before the isActive check so any exit cancels pending delayed activations.
+		if (other.tag != "Player" && onlyTriggerByPlayer)
+			return;
+
+		// Stopped before the isActive check so the player's leaving cancels pending delayed activations.
 		StopAllCoroutines();
 
 		if (!isActive)
-			return;
-
-		if (other.tag != "Player" && onlyTriggerByPlayer)
 			return;
 
 		foreach (var switchable in switchables)

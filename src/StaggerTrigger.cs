@@ -11,6 +11,7 @@ public class StaggerTrigger : Trigger
 	public override void Deactivate()
 	{
 		base.Deactivate();
+		StopCoroutine("Interval");
 		isStaggering = false;
 	}
 

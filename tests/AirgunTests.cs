@@ -360,5 +360,26 @@ public class AirgunTests : GameTest
         Assert.True(b2 == null);
         Assert.True(Object.FindObjectOfType<Airsplosion>() != null);
         Assert.False(door.isActive);
+        // switched off while pulling a ball in, then on again: the next ball is captured
+        t.Activate();
+        b1 = F();
+        EngineHost.Run(.5f);
+        t.Deactivate();
+        EngineHost.Frame();
+        Assert.True(b1 == null);
+        t.Activate();
+        F();
+        EngineHost.Run(2);
+        Assert.True(door.isActive);
+        // with nothing captured, the player walking out leaves the door as it is
+        t.Deactivate();
+        door.Activate();
+        Transform p = GameManager.instance.GetPlayer().transform;
+        p.position = new Vector3(.5f, 1, 5);
+        EngineHost.Frame();
+        p.position = Vector3.up;
+        EngineHost.Frame();
+        Assert.True(door.isActive);
+        Assert.Equal(0, EngineHost.exceptionCount);
     }
 }

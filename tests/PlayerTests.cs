@@ -150,7 +150,11 @@ public class PlayerTests : GameTest
     public void Checkpoints()
     {
         Checkpoint a = null, b = null;
-        Level(() => { a = Cp(5); b = Cp(-5); });
+        Collider r = null;
+        Level(() => { a = Cp(5); b = Cp(-5); r = Scenes.Body<SphereCollider>("Crate", null, -5, 0); });
+        // a crate passing through first does not use b up
+        r.transform.position = new Vector3(20, 1, 0);
+        EngineHost.Frame();
         Go(5);
         EngineHost.Frame();
         Go(-5);
@@ -264,8 +268,8 @@ public class PlayerTests : GameTest
         EngineHost.Frame();
         crate.transform.position = new Vector3(9, 1, 0);
         EngineHost.Frame();
-        // not the player, yet its leaving uses the checkpoint up
-        Assert.False(c.gameObject.activeSelf);
+        // not the player: its leaving leaves the checkpoint on
+        Assert.True(c.gameObject.activeSelf);
         P.TakeDamage(9);
         EngineHost.Frame();
         restartMenuController r = UIController.instance.restart.GetComponent<restartMenuController>();

@@ -172,13 +172,19 @@ public class TriggerTests : GameTest, System.IDisposable
     [Fact]
     public void DelayTrigger()
     {
-        TurnObjectOnOff a = null;
-        DelayTrigger t = null;
-        Scene(() =>
+        TurnObjectOnOff a = null, b = null, c = null;
+        DelayTrigger t = null, u = null;
+        Level(() =>
         {
             t = Tr<DelayTrigger>(a = O());
             t.activateDelay = 1;
             t.deactivateDelay = 2;
+            u = Tr<DelayTrigger>(b = O(), c = O());
+            u.activateDelay = 1.2f;
+            u.deactivateDelay = .8f;
+            ProximityTrigger z = Tr<ProximityTrigger>(u);
+            Box(z, 10, 10, 4);
+            z.startsActive = true;
         });
         t.Activate();
         At(.9f, "0", a);
@@ -190,6 +196,15 @@ public class TriggerTests : GameTest, System.IDisposable
         At(.5f, "0", a);
         t.Deactivate();
         At(.6f, "00", t, a);
+        // behind a zone that starts active, its Start's deactivate is not queued
+        Move(Player, 10, 10);
+        At(1.1f, "00", b, c);
+        At(.2f, "11", b, c);
+        Move(Player, 0, 0);
+        At(.7f, "11", b, c);
+        At(.2f, "00", b, c);
+        Move(Player, 10, 10);
+        At(1.3f, "11", b, c);
     }
 
     [Fact]
@@ -236,6 +251,10 @@ public class TriggerTests : GameTest, System.IDisposable
         At(2, "011", a, b, c);
         t.Activate();
         At(.1f, "001", a, b, c);
+        t.Deactivate();
+        At(.1f, "001", a, b, c);
+        t.Activate();
+        At(.85f, "000", a, b, c);
     }
 
     [Fact]
@@ -335,7 +354,9 @@ public class TriggerTests : GameTest, System.IDisposable
         Move(b, 10, 10);
         At(1.1f, "0", a);
         Move(Player, 10, 10);
-        At(.9f, "0", a);
+        At(.3f, "0", a);
+        Move(b, 30, 0);
+        At(.6f, "0", a);
         At(.2f, "1", a);
         Move(Player, 0, 0);
         At(.1f, "0", a);
@@ -442,6 +463,7 @@ public class TriggerTests : GameTest, System.IDisposable
         GameManager gm = GameManager.instance;
         gm.EnemyDied();
         k.Activate();
+        k.Activate();
         gm.EnemyDied();
         Is("10", k, a);
         Assert.Equal(1, k.currentKills);
@@ -455,7 +477,7 @@ public class TriggerTests : GameTest, System.IDisposable
     {
         TurnObjectOnOff a = null, c = null;
         BallTrigger t = null;
-        SphereCollider ball = null;
+        SphereCollider ball = null, other = null;
         Scene(() =>
         {
             t = Tr<BallTrigger>(a = O());
@@ -475,9 +497,15 @@ public class TriggerTests : GameTest, System.IDisposable
             g.AddComponent<BallTriggerTop>().floorColliders = new List<Collider> { f };
             ball = Scenes.Body<SphereCollider>("Ball", null, 13, 10, "Ball");
             ball.attachedRigidbody.drag = 10;
+            other = Scenes.Body<SphereCollider>("Ball", null, -30, 30, "Ball");
         });
         At(2, "110", a, t.emissionSwitch, c);
         Assert.True(Vector3.Distance(ball.transform.position, t.transform.position) < .5f);
+        // a second ball touches the bottom and rolls off
+        other.transform.position = ball.transform.position;
+        At(.1f, "1", a);
+        Move(other, -30, 30);
+        At(.1f, "1", a);
         Move(ball, 30, 30);
         At(.1f, "00", a, t.emissionSwitch);
         Move(ball, 10, 10);
