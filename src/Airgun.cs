@@ -226,14 +226,15 @@ public class Airgun : Utility {
                 if (Vector3.Angle(-transform.up, direction) <= coneAngle || System.Array.IndexOf(coneCubeColliders, collider) > -1) {         //Checks that the collider is either in the cone or the cube
                     // Traps or Level geometry between the gun and the body blocks the push.
                     if (!Physics.Linecast(transform.position, collider.transform.position, layerMask)) {
+                        float push = power;
                         if (collider.GetComponent<HugBot>()) {
-                            power *= 1.5f;
+                            push *= 1.5f;
                         }
                         if (collider.GetComponent<QuarterbackBot>()) {
-                            power *= 1.2f;
+                            push *= 1.2f;
                         }
 
-                        collider.attachedRigidbody.AddExplosionForce(power, pushPoint, 12, 0, ForceMode.Impulse);
+                        collider.attachedRigidbody.AddExplosionForce(push, pushPoint, 12, 0, ForceMode.Impulse);
 
                         if(collider.tag == "Enemy") {
                             collider.GetComponent<Enemy>().isAgressive = true;

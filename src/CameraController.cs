@@ -43,6 +43,7 @@ public class CameraController: MonoBehaviour
         player = GameManager.instance.GetPlayer(); // initialize player
         // Starts 9 above and 10 behind the player along z.
         this.transform.position = (new Vector3(player.transform.position.x, player.transform.position.y + 9, player.transform.position.z - 10));
+        offset = this.transform.position - player.transform.position;
 
 	    // disable bloom and vignetting unless they are turned on in the settings
 	    if (PlayerPrefs.GetString("bloom") != "True")
@@ -131,7 +132,6 @@ public class CameraController: MonoBehaviour
 	// Returns the position of where the camera should be relative to the player
 	private Vector3 getFollowPosition()
 	{
-	    // offset is never assigned here, so it stays zero.
-	    return new Vector3(this.player.transform.position.x + this.offset.x, this.transform.position.y, this.player.transform.position.z + this.offset.z);
+	    return new Vector3(this.player.transform.position.x + this.offset.x, this.player.transform.position.y + this.offset.y, this.player.transform.position.z + this.offset.z);
 	}
 }

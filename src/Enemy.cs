@@ -248,8 +248,8 @@ public abstract class Enemy : AIPath, IDamageable {
 	public void setWaypoints(System.Collections.Generic.List<Transform> waypoints)
 	{
 	    this._waypoints = waypoints;
-	    // An empty list gives a range of (0, -1), and the index that follows fails.
-	    var rnd = UnityEngine.Random.Range(0, this._waypoints.Count - 1);
+	    // An empty list gives a range of (0, 0), and the index that follows fails.
+	    var rnd = UnityEngine.Random.Range(0, this._waypoints.Count);
 	    this.targetWaypoint = this._waypoints[rnd];
         this.currentWaypoint = rnd;
 	}

@@ -19,8 +19,8 @@ public class ForceField : Switchable
     {
         base.Deactivate();
 
-        wall.SetActive(false);
-
         AstarPath.active.UpdateGraphs(wall.GetComponent<Collider>().bounds);
+
+        wall.SetActive(false);
     }
 }

@@ -117,8 +117,7 @@ public class KamikazeBot : Enemy {
         if (this.rigidbody != null)
         {
             this.rigidbody.constraints = RigidbodyConstraints.None;
-            // Left kinematic after a reset; RotateAngle only clears this once it finishes turning.
-            this.rigidbody.isKinematic = true;
+            this.rigidbody.isKinematic = false;
         }
 
         this.isRotated = false;

@@ -127,8 +127,6 @@ public class LaserTurret : Switchable
         // Our last hit WAS a laser trigger, but no longer... So lets close ourselves
         if (newLaserTrigger == null && lastLaserTrigger != null)
         {
-            // Clearing the record lets the next damageable be hit at once.
-            damageableRecord = null;
             lastLaserTrigger.StopTrigger();
             lastLaserTrigger = null;
         }

@@ -97,11 +97,8 @@ public class LaserWallLasers : Switchable
     public override void Deactivate()
     {
         base.Deactivate();
-        gameObject.SetActive(false);
-
-        // Bounds of an inactive collider may be empty, so the graph update after hiding may cover
-        // no area.
         AstarPath.active.UpdateGraphs(gameObject.GetComponent<Collider>().bounds);
+        gameObject.SetActive(false);
     }
 
     /// <summary>

@@ -166,7 +166,7 @@ public class SpawnPoint : ManagedSpawnPoint
     {
         base.Deactivate();
         StopCoroutine("Blinking");
-        // Zero also ends any Blinking loop still running.
+        isBlinking = false;
         timeLeftTillSpawn = 0;
         emissionSwitch.Off();
     }

@@ -28,9 +28,7 @@ public class SpawnPointManager : Switchable
 
         if (Time.time > nextSpawnTime)
         {
-            // Added to the old time, not to now, so spawns keep a fixed rhythm; a late start
-            // catches up one per frame.
-            nextSpawnTime = nextSpawnTime + spawnInterval;
+            nextSpawnTime = Time.time + spawnInterval;
 
             Spawn();
         }

@@ -43,12 +43,11 @@ public class SpinTrap : LinearSwitchable
             {
                 collision.collider.gameObject.GetComponent<PlayerController>().TakeDamage(damage, false);
             }
-            if(collision.collider.tag == "Enemy")
+            else if(collision.collider.tag == "Enemy")
             {
                 collision.collider.gameObject.GetComponent<Enemy>().TakeDamage(damage, false);
             }
-            // An enemy that is also an IDamageable is damaged twice by the same hit.
-            if(collision.collider.GetComponent<IDamageable>() != null)
+            else if(collision.collider.GetComponent<IDamageable>() != null)
             {
                 collision.collider.GetComponent<IDamageable>().TakeDamage(damage, false);
             }

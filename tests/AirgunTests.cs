@@ -53,13 +53,14 @@ public class AirgunTests : GameTest
         ChargeTrigger d = null;
         Level(() =>
         {
+            // the bot ahead of a in the overlap list: its boost is its own
+            e = Scenes.Enemy<HugBot>("HugBot", null, 0, 6);
             a = Ball(0, 2);
             Wall("Level", -1, 3.5f);
             l = Ball(-1, 5);
             Wall("Traps", 1, 3.5f);
             t = Ball(1, 5);
             side = Ball(5, 0);
-            e = Scenes.Enemy<HugBot>("HugBot", null, 0, 6);
             // heavy: a light bot is thrown out of sight and calms down at once
             e.GetComponent<Rigidbody>().mass = 50;
             d = Dynamo(0, 8);

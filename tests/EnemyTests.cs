@@ -18,6 +18,8 @@ public class EnemyTests : GameTest
     [Fact]
     public void EnemiesPatrolSpotChaseAndDie()
     {
+        // This seed makes the patrol start at its last waypoint, B.
+        Random.InitState(0);
         HugBot pat = null, seer = null;
         HugBot[] blind = null;
         Level(() =>
@@ -37,11 +39,11 @@ public class EnemyTests : GameTest
             pat.GetComponent<Rigidbody>().drag = seer.GetComponent<Rigidbody>().drag = 5;
         });
         EngineHost.Run(.6f);
-        Assert.True(pat.transform.position.z < -1 && pat.transform.forward.z < -.99f);
+        Assert.True(pat.transform.position.z > 1 && pat.transform.forward.z > .99f);
         Assert.True(seer.isAgressive && seer.target == P.transform);
         Assert.DoesNotContain(blind, b => b.isAgressive);
         EngineHost.Run(2.2f);
-        Assert.True(pat.transform.position.z > 0 && pat.transform.forward.z > .99f);
+        Assert.True(pat.transform.position.z < 0 && pat.transform.forward.z < -.99f);
         Assert.True(Vector3.Distance(seer.transform.position, P.transform.position) < 1);
 
         int died = 0, dead = 0;
@@ -102,6 +104,11 @@ public class EnemyTests : GameTest
         EngineHost.Run(.5f);
         Assert.False(k.gameObject.activeSelf);
         Assert.True(GameObject.Find("Boom(Clone)").transform.position.z > -2);
+        // taken again from the pool, it chases as a new bot does
+        Assert.Same(k.gameObject, ObjectPooler.instance.GetObjectByName("Kami", true));
+        (k.transform.position, k.isAgressive, k.target) = (new Vector3(0, 1, -15), true, P.transform);
+        EngineHost.Run(1);
+        Assert.True(k.transform.position.z > -13);
     }
 
     [Fact]
@@ -211,6 +218,14 @@ public class EnemyTests : GameTest
         HugBot first = Alive("Hug").Single();
         Assert.Equal(20, first.transform.position.x, 1);
         Assert.Equal("W", first.target.name);
+        // switched off and on mid-blink, it blinks again before its next spawn
+        EmissionSwitch l = sp.GetComponentInChildren<EmissionSwitch>();
+        sp.Deactivate();
+        sp.Activate();
+        EngineHost.Frame();
+        Assert.True(l.isActive);
+        EngineHost.Frame(8);
+        Assert.False(l.isActive);
         Run(3);
         Assert.Equal(2, Alive("Hug").Length);
         first.TakeDamage(5);
@@ -223,6 +238,13 @@ public class EnemyTests : GameTest
         Run(3);
         Assert.Single(Alive("Hug"));
         Assert.Equal((int)Time.time + 1, n);
+        // switched on again after 2 s off: one spawn, the next a second later
+        int c = n;
+        m.isActive = false;
+        Run(2);
+        m.isActive = true;
+        Run(.5f);
+        Assert.Equal(c + 1, n);
         Assert.Equal(2, xs.Count);
     }
 }

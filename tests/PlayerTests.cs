@@ -238,9 +238,8 @@ public class PlayerTests : GameTest
         }
         // 1 - distance/40 of intensity 1, less 0.25 a frame
         Assert.Equal((4, 2, 0), (Shakes(0), Shakes(20), Shakes(40)));
-        EngineHost.Run(5);
-        // x and z settle back; the height keeps the shake's offsets (y is never re-targeted)
-        Near(new Vector3(3, t.position.y, -6), t.position);
+        // each shake ends at once 10 behind and 9 above the player
+        Near(new Vector3(3, 10, -6), t.position);
 
         UnityEngine.Camera cam = c.GetComponent<UnityEngine.Camera>();
         Go(10);

@@ -94,6 +94,9 @@ public class TrapTests : GameTest, System.IDisposable
         EngineHost.Frame();
         Assert.False(d.isActive);
         Assert.Same(dark, r.sharedMaterial);
+        // back on the bot: not hit again before damageInterval
+        EngineHost.Frame();
+        Assert.Equal(14, Hp(e));
 
         t.Deactivate();
         int h = Hp(e);
@@ -130,6 +133,7 @@ public class TrapTests : GameTest, System.IDisposable
         Assert.Equal(12, Hp(e));
 
         w.Deactivate();
+        Assert.Equal(V(10), AstarPath.active.lastUpdatedBounds.size);
         g.Deactivate();
         EngineHost.Run(1.5f);
         Assert.Equal(12, Hp(e));
@@ -260,7 +264,7 @@ public class TrapTests : GameTest, System.IDisposable
         Assert.True(f.wall.activeSelf && u.center == new Vector3(5, 0, 5) && u.size == new Vector3(4, 2, 1));
         f.Deactivate();
         Assert.False(f.wall.activeSelf);
-        Assert.True(AstarPath.active.lastUpdatedBounds.size == Vector3.zero);
+        Assert.Equal(u, AstarPath.active.lastUpdatedBounds);
         f.Activate();
         Assert.True(f.wall.activeSelf && AstarPath.active.lastUpdatedBounds.size == new Vector3(4, 2, 1));
     }
@@ -306,8 +310,8 @@ public class TrapTests : GameTest, System.IDisposable
         EngineHost.Frame();
         Go(e, 30, 10);
         Go(e, 40, 0);
-        // 3 as an Enemy and 3 again as an IDamageable
-        Assert.Equal(10, Hp(e));
+        // 3 once, not again as an IDamageable
+        Assert.Equal(13, Hp(e));
     }
 
     [Fact]
