@@ -15,6 +15,7 @@ public class LoadingScreen : MonoBehaviour
         if (!string.IsNullOrEmpty(GameManager.instance.currentLevelName))
         {
             levelNameText.text = GameManager.instance.currentLevelName;
+            GameManager.instance.currentLevelName = null;
         }
         // The load happens at the end of the frame, so this screen shows while the level loads.
         SceneManager.LoadScene(GameManager.instance.currentLevel);

@@ -25,6 +25,7 @@ public class PlayerController : MonoBehaviour, IDamageable
     private Rigidbody rigid;
     private Utility utility;
     private Vector3 move;
+    private Vector3 walk;
     private int currentHealth;
     private float dashEndTime;
     private float invincibleEndTime;
@@ -47,8 +48,9 @@ public class PlayerController : MonoBehaviour, IDamageable
             dashEndTime = Time.time + dashDuration;
 
         float currentSpeed = Time.time < dashEndTime ? speed * dashSpeedFactor : speed;
-        // Moving the position leaves the velocity to pushes from fans, blasts and bots.
-        rigid.position = rigid.position + move * currentSpeed * Time.deltaTime;
+        // The walk is carried in the velocity, on top of pushes from fans, blasts and bots.
+        rigid.velocity += move * currentSpeed - walk;
+        walk = move * currentSpeed;
 
         if (move != Vector3.zero)
             transform.rotation = Quaternion.LookRotation(move);

@@ -77,6 +77,9 @@ public class EnemyTests : GameTest
         Assert.Equal(9, P.GetHealth());
         EngineHost.Run(.3f);
         Assert.Equal(8, P.GetHealth());
+        // Kept in range, the player loses 1 a swing, one swing each rateOfFire.
+        EngineHost.Run(2);
+        Assert.Equal(6, P.GetHealth());
     }
 
     [Fact]
@@ -115,13 +118,14 @@ public class EnemyTests : GameTest
         Assert.True(Vector3.Angle(pr.velocity, P.transform.position - q.transform.position) < 5 && pr.velocity.magnitude > 5);
         // The dash is cut back to its speed, plus one frame of pathing.
         Assert.True(qr.velocity.magnitude < q.speed + .5f);
-        // As if pushed sideways: the next dash aims where the player will be 0.4 s later.
-        pr.velocity = new Vector3(5, 0, 0);
+        // Stopped, then walking right at 5: the next dash aims where the player will be 0.4 s later.
+        pr.velocity = Vector3.zero;
+        EngineHost.SetAxis("Horizontal", 1);
         Vector3 v = qr.velocity, aim = Vector3.zero;
         for (int i = 0; i < 100 && (qr.velocity - v).magnitude < 2; i++)
         {
             v = qr.velocity;
-            aim = P.transform.position + pr.velocity * .4f - q.transform.position;
+            aim = P.transform.position + new Vector3(2, 0, 0) - q.transform.position;
             EngineHost.Frame();
         }
         Assert.True(Vector3.Angle(qr.velocity - v, aim) < 1);

@@ -87,8 +87,8 @@ public class MenuTests : GameTest
         Assert.Equal("Initialize", t.text);
         Assert.Equal("level0_1", Active());
 
+        // A later load without a name (as NextScene's) keeps the scene's text.
         EngineHost.LoadScene("loadingScreen");
-        GameManager.instance.currentLevelName = null;
         t = Object.FindObjectOfType<LoadingScreen>().levelNameText;
         t.text = "Loading";
         EngineHost.Frame();
@@ -121,9 +121,9 @@ public class MenuTests : GameTest
         b[11].onClick.Invoke();
         Assert.Equal(1, Time.timeScale);
         Assert.Null(EngineHost.cursor);
+        Assert.Equal("Don’t get it twisted", GameManager.instance.currentLevelName);
         EngineHost.Frame(2);
         Assert.Equal(new[] { "loadingScreen", "level 012" }, EngineHost.loadedScenes);
-        Assert.Equal("Don’t get it twisted", GameManager.instance.currentLevelName);
     }
 
     [Fact]

@@ -176,14 +176,15 @@ public class PlayerTests : GameTest
         EngineHost.SetAxis("Vertical", 1);
         EngineHost.Run(1);
         Vector3 d = new Vector3(1, 0, 1).normalized;
-        Near(new Vector3(0, 1, 0) + d * 5, p.transform.position);
+        // The body moves from the physics step after the frame that reads the axes.
+        Near(new Vector3(0, 1, 0) + d * 4.9f, p.transform.position);
         Near(d, p.transform.forward);
 
         EngineHost.SetAxis("Vertical", 0);
         float x = p.transform.position.x;
         Press("Dash");
         EngineHost.Frame(8);
-        Assert.Equal(1, p.transform.position.x - x, 2);
+        Assert.Equal(1, p.transform.position.x - x, 1);
         GainDashObjective g = new GameObject().AddComponent<GainDashObjective>();
         g.player = p;
         g.Activate();

@@ -5,20 +5,25 @@ namespace UnityEngine
     {
         // Every state is taken to last one second.
         const float stateLength = 1f;
-        string state;
-        float stateStart;
+        string state, earlier;
+        float stateStart, earlierStart;
+        int playFrame = -1;
 
-        // A state already playing goes on from where it is (as Unity).
+        // A state still playing goes on from where it is; one that has played out starts again. The
+        // state info read in the frame of Play is still the earlier state's (as Unity).
         public void Play(string stateName)
         {
-            if (stateName == state) return;
+            if (stateName == state && Time.time - stateStart < stateLength) return;
+            if (playFrame != Time.frameCount) (earlier, earlierStart, playFrame) = (state, stateStart, Time.frameCount);
             state = stateName;
             stateStart = Time.time;
         }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
-            return new AnimatorStateInfo(state, state == null ? 0f : (Time.time - stateStart) / stateLength);
+            bool now = playFrame == Time.frameCount;
+            string s = now ? earlier : state;
+            return new AnimatorStateInfo(s, s == null ? 0f : (Time.time - (now ? earlierStart : stateStart)) / stateLength);
         }
 
         // There is no controller, so parameters change nothing.
