@@ -106,6 +106,8 @@ public static class Scenes
     {
         CapsuleCollider body = Body<CapsuleCollider>(name, parent, x, z, "Enemy", "Enemy");
         body.material = new PhysicMaterial();
+        // Drag stands in for floor friction, so the bots can turn around.
+        body.attachedRigidbody.drag = 5;
         Make("Sparks", body.gameObject).AddComponent<ParticleSystem>();
         T enemy = body.gameObject.AddComponent<T>();
         enemy.DeathParticles = EngineHost.Prefab("DeathParticles");

@@ -35,8 +35,6 @@ public class EnemyTests : GameTest
             blind[2].transform.rotation = Quaternion.Euler(0, 135, 0);
             Scenes.Body<BoxCollider>("Wall", null, 0, -2, "Untagged", "Level");
             Scenes.Body<SphereCollider>("Ball", null, -1.5f, 1.5f, "Untagged", "Traps").radius = .7f;
-            // Drag stands in for floor friction, so the bots can turn around.
-            pat.GetComponent<Rigidbody>().drag = seer.GetComponent<Rigidbody>().drag = 5;
         });
         EngineHost.Run(.6f);
         Assert.True(pat.transform.position.z > 1 && pat.transform.forward.z > .99f);
