@@ -53,10 +53,11 @@ public class UIController : MonoBehaviour
     //singleton constructor
     void Awake()
     {
-        // A second copy destroys its own GameObject.
+        // A second copy destroys its own GameObject and leaves the first as the instance.
         if (instance != null && this != instance)
             Destroy(this.gameObject);
-        instance = this;
+        else
+            instance = this;
     }
 
 
@@ -206,8 +207,9 @@ public class UIController : MonoBehaviour
 
     private void clearSegment(int segmentId, float opacIndex=0)
     {
-        // Negative ids are ignored.
-        if (segmentId < 0)
+        // Ids outside the segments are ignored, so health above what the capped bar shows
+        // leaves it full.
+        if (segmentId < 0 || segmentId >= segments.Count)
         {
             return;
         }
@@ -316,6 +318,7 @@ public class UIController : MonoBehaviour
         restartState = false;
         restart.SetActive(false);
         options.SetActive(false);
+        pause.SetActive(false);
         HUD.SetActive(true);
         Time.timeScale = 1f;
     }

@@ -56,6 +56,14 @@ public class PlayerTests : GameTest
         CheckpointManager.instance.LoadGame();
         EngineHost.Frame();
         Assert.Equal((100, 66), (A(0), A(1)));
+
+        // with health above 9 the bar, capped at three segments, shows full
+        EngineHost.Reset();
+        Scenes.Register();
+        Level(() => Object.FindObjectOfType<PlayerController>().baseHealth = 12);
+        bar = GameObject.Find("HealthBar").transform;
+        Assert.Equal((3, 100, 100, 100), (bar.childCount, A(0), A(1), A(2)));
+        Assert.Equal(0, EngineHost.exceptionCount);
     }
 
     [Fact]
@@ -95,8 +103,10 @@ public class PlayerTests : GameTest
     [Fact]
     public void Pause()
     {
-        Level();
+        // a second HUD in the scene removes itself and leaves the first in charge
+        Level(Scenes.Hud);
         UIController ui = UIController.instance;
+        Assert.True(ui != null);
         Press("Pause");
         Assert.Equal((true, false, true, 0f), (ui.options.activeSelf, ui.HUD.activeSelf, ui.pause.activeSelf, Time.timeScale));
         Press("Pause");
@@ -106,6 +116,11 @@ public class PlayerTests : GameTest
         Press("Pause");
         Assert.Equal((true, false, false, 0f), (ui.options.activeSelf, ui.HUD.activeSelf, ui.pause.activeSelf, Time.timeScale));
         Assert.True(ui.restart.activeSelf);
+        // a menu button that clears the screens resumes without the pause image
+        ui.ClearMenu();
+        Press("Pause");
+        ui.ClearMenu();
+        Assert.Equal((false, true, false, 1f), (ui.options.activeSelf, ui.HUD.activeSelf, ui.pause.activeSelf, Time.timeScale));
     }
 
     [Fact]
