@@ -52,8 +52,8 @@ public class AirBallTrigger : Trigger
     protected void Update() {
         switch (currentState) {
         case State.idle: break;
-		case State.isCapturing: MoveAirBulletToCore(); break;
 		// A destroyed captured bullet sends no exit event, so it is released here.
+		case State.isCapturing: if (capturedAirBullet == null) { AirBulletLeftCore(); } else { MoveAirBulletToCore(); } break;
 		case State.hasCaptured: if (capturedAirBullet == null) { AirBulletLeftCore(); } break;
         }
     }

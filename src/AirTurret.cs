@@ -42,7 +42,7 @@ public class AirTurret : Switchable {
         if (rotation.y > 0) {
             // Spinning positive: target is the next step up, e.g. 120 + 60 = 180; 360 is folded
             // back to 0.
-            nextStep = (int)currentRotation + stepSize;
+            nextStep = Mathf.RoundToInt(currentRotation) + stepSize;
 
             if (nextStep == 360) {
                 nextStep = 0;
@@ -61,7 +61,7 @@ public class AirTurret : Switchable {
         }
 
         else if (rotation.y < 0) {
-            nextStep = (int)currentRotation - stepSize;
+            nextStep = Mathf.RoundToInt(currentRotation) - stepSize;
             // Spinning negative from 0 gives -stepSize, which maps to the last step, e.g. 300.
             if (nextStep == -stepSize) {
                 nextStep = 360 - stepSize;

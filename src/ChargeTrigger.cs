@@ -90,7 +90,7 @@ public class ChargeTrigger : LinearTrigger
         {
             audioSource.pitch = 1;
         }
-        if (rotationVelocity == maxAngularVelocity)
+        if (rotationVelocity >= maxAngularVelocity)
         {
             audioSource.pitch = 1.3f;
         }

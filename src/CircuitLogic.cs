@@ -63,8 +63,9 @@ public class CircuitLogic : MonoBehaviour
 			{
 				var distance = Vector3.Distance(transform.position, currentNode.transform.position);
 
-				// Arrival is accepted once the distance minus the object's height falls under 0.2.
-				if (distance - transform.position.y < 0.2)
+				// Arrival is accepted once the distance minus the object's height above the tile falls
+				// under 0.2.
+				if (distance - (transform.position.y - currentNode.transform.position.y) < 0.2)
 				{
 					nodeReached = true;
 					findNode = true;
@@ -251,11 +252,11 @@ public class CircuitLogic : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Returns the first track with matching x and z, or null; height is ignored.
+	/// Returns the first track with the rounded x and z, or null; height is ignored.
 	/// </summary>
 	private GameObject FindNode(Vector3 position)
 	{
-		var node = tracks.Find(track => track.transform.position.x == position.x && track.transform.position.z == position.z);
+		var node = tracks.Find(track => track.transform.position.x == Mathf.Round(position.x) && track.transform.position.z == Mathf.Round(position.z));
 
 		return node;
 	}

@@ -44,8 +44,13 @@ public class DelayTrigger : Trigger
 		if (currentState == State.activating)
 			return;
 
+		// An activate arriving during a delayed deactivation cancels it, so the switchables stay on.
 		if (isActive)
+		{
+			currentState = State.idle;
+			activationPercentage = 100;
 			return;
+		}
 
 		activateTime = Time.time;
 		currentState = State.activating;

@@ -61,7 +61,8 @@ public class FanWallBehaviour : Switchable
 
         RaycastHit hitInfo;
         //the raycast that represents the wind, returns true when it makes contact
-        Physics.Raycast(transform.position, windDirection, out hitInfo, range + 5);
+        if (!Physics.Raycast(transform.position, windDirection, out hitInfo, range + 5))
+            return;
         Debug.DrawRay(transform.position, windDirection, Color.green);
 
         //defining the force of the wind on the player visually

@@ -191,11 +191,16 @@ public class HexagonPitLogic : PitLogic
             // Resets the finished flags of the matching phase so the new transition runs to the
             // end.
             deflate = true;
+            // A pole still rising turns back and lowers from where it is.
+            deflated = false;
             shrunk = false;
             down = false;
         }
         else
         {
+            // A pole still lowering turns back and rises from where it is.
+            if (deflate)
+                deflated = true;
             deflate = false;
             grown = false;
             up = false;

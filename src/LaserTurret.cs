@@ -99,6 +99,12 @@ public class LaserTurret : Switchable
         {
             // With nothing hit the beam is drawn 5000 units long in local space.
             lineRenderer.SetPosition(1, new Vector3(0, 0, 5000));
+            // A laser trigger that the beam has left for nothing is stopped as well.
+            if (lastLaserTrigger != null)
+            {
+                lastLaserTrigger.StopTrigger();
+                lastLaserTrigger = null;
+            }
             return;
         }
 
@@ -120,6 +126,9 @@ public class LaserTurret : Switchable
         // A trigger is started only when first hit, not every frame.
         if (newLaserTrigger && newLaserTrigger != lastLaserTrigger)
         {
+            // A trigger that the beam moved straight off is stopped first.
+            if (lastLaserTrigger != null)
+                lastLaserTrigger.StopTrigger();
             newLaserTrigger.StartTrigger();
             lastLaserTrigger = newLaserTrigger;
         }

@@ -57,6 +57,16 @@ public class Plate : MonoBehaviour
 		// One coroutine per object; it ends once the object is in neither list.
 		while (enterList.Contains (obj) || exitList.Contains(obj))
 		{
+			// An object destroyed or put away (a killed enemy goes back to its pool) sends no exit,
+			// so its leaving is reported here.
+			if (obj == null || !obj.activeInHierarchy)
+			{
+				enterList.Remove(obj);
+				exitList.Remove(obj);
+				pressurePlate.ExitPlateTrigger();
+				yield break;
+			}
+
 			Vector3 position;
 			if (exitList.Contains(obj))
 			{

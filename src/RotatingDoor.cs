@@ -29,7 +29,7 @@ public class RotatingDoor : MonoBehaviour
 
         if (rotation.y > 0)
         {
-            nextStep = (int)currentRotation + stepSize;
+            nextStep = Mathf.RoundToInt(currentRotation) + stepSize;
             // Turning past the last step wraps, e.g. 270 + 90 becomes 0.
             if (nextStep == 360)
                 nextStep = 0;
@@ -48,7 +48,7 @@ public class RotatingDoor : MonoBehaviour
         }
         else if (rotation.y < 0)
         {
-            nextStep = (int)currentRotation - stepSize;
+            nextStep = Mathf.RoundToInt(currentRotation) - stepSize;
 
             // Turning backwards from 0 gives -90 and becomes 270.
             if (nextStep == -stepSize)

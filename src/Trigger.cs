@@ -133,6 +133,12 @@ public abstract class Trigger : Switchable
 			switchable.startsActive = false;
 		}
 
+		foreach (var item in advancedSwitchables)
+		{
+			if (item.switchable != null)
+				item.switchable.startsActive = false;
+		}
+
 		DeactivateSwitchables();
 	}
 }

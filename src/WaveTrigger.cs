@@ -33,11 +33,15 @@ public class WaveTrigger : Trigger
     public override void Deactivate()
     {
         base.Deactivate();
+        // The running wave is stopped, so only one runs after a reactivation.
+        StopCoroutine("Interval");
         // Cleared so the next Update after reactivation starts a new wave coroutine.
         isWaving = false;
         switch(switchablesActionOnDeactivate)
         {
             case (deactivateAction.turnAllOff):
+                // With every switchable off, the wave starts again from the first.
+                nextSwitchableIndex = 0;
                 if (advanced) {
                     foreach (Trigger.SwitchableSettings switchableSettings in advancedSwitchables) {
                         switchableSettings.switchable.Deactivate ();
@@ -64,8 +68,7 @@ public class WaveTrigger : Trigger
 
     public IEnumerator Interval()
     {
-        // Checked only after each wait, so a deactivation takes effect at the end of the current
-        // interval.
+        // Deactivate stops this loop by name, so no step comes after a deactivation.
         while (isActive)
         {
             MoveTheWave();

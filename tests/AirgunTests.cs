@@ -250,6 +250,8 @@ public class AirgunTests : GameTest
             a = Ball(9, 14);
             o = Ball(9, 22);
             d = Dynamo(11, 16);
+            // in the stream but on a layer that the wind ray passes through
+            Ball(11, 12).gameObject.layer = 2;
         });
         EngineHost.Run(0.2f);
         Assert.Equal(Vector3.zero, a.velocity);
@@ -263,6 +265,7 @@ public class AirgunTests : GameTest
         Vector3 v = a.velocity;
         EngineHost.Run(0.2f);
         Assert.Equal(v, a.velocity);
+        Assert.Equal(0, EngineHost.exceptionCount);
     }
 
     [Fact]
@@ -369,6 +372,10 @@ public class AirgunTests : GameTest
         EngineHost.Frame();
         Assert.True(b1 == null);
         t.Activate();
+        // a ball destroyed while it is pulled in frees the trigger for the next one
+        F();
+        EngineHost.Run(.5f);
+        Object.Destroy(Object.FindObjectsOfType<AirBullet>().First(x => x.transform.position.z < 6).gameObject);
         F();
         EngineHost.Run(2);
         Assert.True(door.isActive);

@@ -90,6 +90,12 @@ public class TrapTests : GameTest, System.IDisposable
         Assert.True(d.isActive);
         Assert.Same(lit, r.sharedMaterial);
         Assert.Equal(4.5, l.GetPosition(1).z, 3);
+        // turned to where the beam hits nothing, the sensor goes off
+        t.transform.rotation = Quaternion.Euler(0, 180, 0);
+        EngineHost.Frame();
+        Assert.False(d.isActive);
+        t.transform.rotation = Quaternion.identity;
+        EngineHost.Frame();
         s.transform.position = new Vector3(29, 0, 0);
         EngineHost.Frame();
         Assert.False(d.isActive);
@@ -194,7 +200,7 @@ public class TrapTests : GameTest, System.IDisposable
     public void Pits()
     {
         PitLogic p = null;
-        HexagonPitLogic a = null, b = null;
+        HexagonPitLogic a = null, b = null, c = null;
         Switchable t = null;
         HugBot e1 = null, e2 = null, e3 = null, e4 = null;
         Level(() =>
@@ -217,6 +223,8 @@ public class TrapTests : GameTest, System.IDisposable
             b.targetTrap = Scenes.Make("T2").AddComponent<Connectable>();
             a = Pit<HexagonPitLogic>(50);
             a.chainTrap = b;
+            c = Pit<HexagonPitLogic>(70);
+            c.startsActive = false;
         });
         int traps = LayerMask.NameToLayer("Traps"), walk = LayerMask.NameToLayer("Walkable");
         Assert.False(e1.gameObject.activeSelf);
@@ -248,6 +256,22 @@ public class TrapTests : GameTest, System.IDisposable
         Assert.Equal(0, a.pole.transform.position.y, 2);
         Assert.Equal(walk, a.gameObject.layer);
         Assert.False(a.pole.GetComponent<PitDamageTrigger>().damage);
+
+        // switched off while its pole lowers, or on while it rises, the pole turns back
+        c.Activate();
+        EngineHost.Run(0.5f);
+        c.Deactivate();
+        EngineHost.Run(1);
+        Assert.Equal(0, c.pole.transform.position.y, 2);
+        Assert.Equal(walk, c.gameObject.layer);
+        c.Activate();
+        EngineHost.Run(1.2f);
+        c.Deactivate();
+        EngineHost.Run(0.4f);
+        c.Activate();
+        EngineHost.Run(1.2f);
+        Assert.Equal(-1, c.pole.transform.position.y, 2);
+        Assert.Equal(traps, c.gameObject.layer);
     }
 
     [Fact]
@@ -342,23 +366,27 @@ public class TrapTests : GameTest, System.IDisposable
         {
             c = Scenes.Body<SphereCollider>("Box", null, 20, 0).gameObject.AddComponent<CircuitLogic>();
             c.targetTrap = t = Scenes.Make("Trap").AddComponent<Connectable>();
+            // the track is laid at height -1, two below the body
             for (int i = 0; i < 4; i++)
             {
                 GameObject g = Scenes.Make("Tile", null, 20 + i, 0, "CircuitTrack");
+                g.transform.position += Vector3.down;
                 if (i == 2)
                     c.triggerTrack = g;
             }
         });
         Rigidbody rb = c.GetComponent<Rigidbody>();
-        // each push moves the body on one tile; the last tile has no tile beyond
-        foreach (int x in new[] { 21, 22, 23, 23 })
-        {
-            rb.velocity = Vector3.right * 2;
-            EngineHost.Run(1);
-            Assert.Equal(new Vector3(x, 1, 0), c.transform.position);
-            Assert.Equal(Vector3.zero, rb.velocity);
-            Assert.Equal(x == 22, t.isActive);
-        }
+        // a push carries the body along the track, over the trigger tile, to its last tile
+        rb.velocity = Vector3.right * 2;
+        EngineHost.Run(1);
+        Assert.True(t.isActive);
+        EngineHost.Run(1);
+        Assert.Equal(new Vector3(23, 1, 0), c.transform.position);
+        Assert.Equal(Vector3.zero, rb.velocity);
+        Assert.False(t.isActive);
+        rb.velocity = Vector3.right * -2;
+        EngineHost.Run(2);
+        Assert.Equal(new Vector3(20, 1, 0), c.transform.position);
     }
 
     [Fact]

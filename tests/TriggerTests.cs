@@ -196,6 +196,13 @@ public class TriggerTests : GameTest, System.IDisposable
         At(.5f, "0", a);
         t.Deactivate();
         At(.6f, "00", t, a);
+        // switched on again during the off delay, it stays on
+        t.Activate();
+        At(1.1f, "1", a);
+        t.Deactivate();
+        At(1, "1", a);
+        t.Activate();
+        At(2, "11", t, a);
         // behind a zone that starts active, its Start's deactivate is not queued
         Move(Player, 10, 10);
         At(1.1f, "00", b, c);
@@ -286,6 +293,16 @@ public class TriggerTests : GameTest, System.IDisposable
         w[0].Deactivate();
         w[1].Deactivate();
         At(2, "110000", s);
+        // on again: after turnAllOff the wave starts from the first; off and on within an
+        // interval, still one step an interval
+        w[0].Activate();
+        w[1].Activate();
+        EngineHost.Frame();
+        Is("011100", s);
+        w[0].Deactivate();
+        w[0].Activate();
+        At(.5f, "001100", s);
+        At(1, "100110", s);
     }
 
     [Fact]
@@ -415,6 +432,7 @@ public class TriggerTests : GameTest, System.IDisposable
         TurnObjectOnOff a = null;
         PressurePlate p = null;
         SphereCollider x = null, y = null;
+        HugBot e = null;
         Level(() =>
         {
             p = Tr<PressurePlate>(a = O());
@@ -428,6 +446,7 @@ public class TriggerTests : GameTest, System.IDisposable
             p.plate.pressurePlate = p;
             x = Scenes.Body<SphereCollider>("x", null, 80, 0);
             y = Scenes.Body<SphereCollider>("y", null, 80, 5);
+            e = Scenes.Enemy<HugBot>("Bot", null, 80, 10);
         });
         EngineHost.Run(.5f);
         Move(x, 50, 50);
@@ -439,6 +458,11 @@ public class TriggerTests : GameTest, System.IDisposable
         Move(y, 80, 5);
         At(.7f, "00", a, p.emissionSwitch);
         Assert.Equal(0, p.plate.transform.localPosition.y, 3);
+        // an enemy killed on the plate no longer holds it down
+        Move(e, 50, 50);
+        At(.5f, "1", a);
+        e.TakeDamage(100);
+        At(.5f, "0", a);
         p.willDeactivate = false;
         Move(x, 50, 50);
         At(.5f, "1", a);
