@@ -53,7 +53,6 @@ namespace UnityEngine
             return new Vector3(Div(v.x, ls.x), Div(v.y, ls.y), Div(v.z, ls.z));
         }
 
-        // Every caller keeps the local values (worldPositionStays false).
         // Every caller passes worldPositionStays false, so the local position, rotation and scale are kept.
         public void SetParent(Transform parent, bool worldPositionStays)
         {
