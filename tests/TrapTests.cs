@@ -8,7 +8,7 @@ public class TrapTests : GameTest, System.IDisposable
     public void Dispose() => Assert.Null(EngineHost.lastException);
 
     static int Hp() => GameManager.instance.GetPlayer().GetHealth();
-    static int Hp(Enemy e) => (int)typeof(Enemy).GetProperty("currentHealth", (System.Reflection.BindingFlags)36).GetValue(e);
+    static int Hp(Enemy e) => (int)typeof(Enemy).GetProperty("currentHealth", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(e);
     static Vector3 V(float s) => Vector3.one * s;
     static Material Mat() => new Material(Shader.Find("S"));
     static void Go(Component c, float x, float z) { c.transform.position = new Vector3(x, 1, z); EngineHost.Frame(); }
@@ -62,7 +62,7 @@ public class TrapTests : GameTest, System.IDisposable
             t = g.AddComponent<LaserTurret>();
             t.startsActive = true;
             // every layer but Ignore Raycast, which the glass is on
-            t.layer = ~4;
+            t.layer = Physics.DefaultRaycastLayers;
             Box("Glass", 20, -3, V(1)).gameObject.layer = 2;
             t.DamageParticle = EngineHost.Prefab("Spark");
             t.shootFrom = g;
