@@ -85,7 +85,7 @@ public class AirBallTrigger : Trigger
         {
             // A player's bullet is replaced by a copy that the trigger owns, and the original is
             // removed.
-            capturedAirBullet = (AirBullet)Instantiate(enteredAirBullet, enteredAirBullet.transform.position, Quaternion.identity);
+            capturedAirBullet = Instantiate(enteredAirBullet, enteredAirBullet.transform.position, Quaternion.identity);
             enteredAirBullet.Remove();
         } else
         {

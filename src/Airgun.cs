@@ -265,7 +265,7 @@ public class Airgun : Utility {
         SpriteMask.transform.localPosition = maskPosition;
 
 
-        currentBullet = Instantiate(airBullet, transform.position, transform.rotation) as GameObject;
+        currentBullet = Instantiate(airBullet, transform.position, transform.rotation);
 
         //get the bullet rigidbody component and then add force
         Rigidbody bulletRigidBody = currentBullet.GetComponent<Rigidbody>();

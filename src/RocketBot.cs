@@ -61,7 +61,7 @@ public class RocketBot : Enemy {
 
     public override void Shoot()
     {
-        GameObject bullet = (GameObject)Instantiate (this.rocket, this.transform.position, Quaternion.identity);
+        GameObject bullet = Instantiate (this.rocket, this.transform.position, Quaternion.identity);
         SoundManager.instance.PlaySingle ("Tankbot_shot", this.transform.position);
         if (bullet == null){return;}
 

@@ -85,7 +85,7 @@ public class UIController : MonoBehaviour
         for (int i = 0; i < maxHealthSegments; i++)
         {
             // Bars are switched around but it's okay.
-            Image newHealthSegment = (Image)Instantiate(healthSegment, new Vector3(0f, 0f, 0f), Quaternion.Euler(0f, 180f, 0f));
+            Image newHealthSegment = Instantiate(healthSegment, new Vector3(0f, 0f, 0f), Quaternion.Euler(0f, 180f, 0f));
             // worldPositionStays false keeps the prefab's local layout under the bar.
             newHealthSegment.transform.SetParent(healthBar.transform, false);
             if (i == 0) {
