@@ -113,7 +113,7 @@ public class PressurePlate : Trigger
 		emissionSwitch.Off();
 
 		if (willDeactivateIndicator)
-			willDeactivateIndicator.GetComponent<Renderer>().material.SetColor("_EmissionColor", willDeactivateIndicatorColor * 0.4f);
+			willDeactivateIndicator.GetComponent<Renderer>().material.SetColor("_EmissionColor", willDeactivateIndicatorColor * offColorEmissionMultiplier);
 
 		StopCoroutine("RaisePlate");
 		StartCoroutine("LowerPlate");
